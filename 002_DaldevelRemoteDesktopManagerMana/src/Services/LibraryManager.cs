@@ -1,0 +1,7 @@
+namespace Services
+{
+    public static class LibraryManager
+    {
+        public static bool ServicesReady { get; set; }
+    }
+}
