@@ -6,15 +6,17 @@ namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
     /// Appends to RemoteDesktopManager.log in the data folder. Nothing is written before
-    /// Initialize or after Close.
+    /// Initialize or after Close. Each line is appended on its own, at the end of the file as it
+    /// is then, because a second launch writes to the same log.
     /// </summary>
     public static class LogManager
     {
-        private static TextWriter writer;
+        private static readonly object gate = new();
+        private static string fileName;
 
         public static void Initialize()
         {
-            writer = TextWriter.Synchronized(new StreamWriter(Path.Combine(ApplicationManager.DataFolder, "RemoteDesktopManager.log"), true) { AutoFlush = true });
+            fileName = Path.Combine(ApplicationManager.DataFolder, "RemoteDesktopManager.log");
             Write("INFO", $"Starting {Environment.ProcessPath}");
         }
 
@@ -35,13 +37,18 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static void Close()
         {
-            writer?.Dispose();
-            writer = null;
+            fileName = null;
         }
 
         private static void Write(string level, object message)
         {
-            writer?.WriteLine($"{DateTime.Now:O} {level} {message}");
+            lock (gate)
+            {
+                if (fileName != null)
+                {
+                    File.AppendAllText(fileName, $"{DateTime.Now:O} {level} {message}{Environment.NewLine}");
+                }
+            }
         }
     }
 }

@@ -1,5 +1,4 @@
 using Daldevel.RemoteDesktopManager;
-using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Properties;
 using Gtk;
 
@@ -10,10 +9,9 @@ namespace Client.Windows.Login
         private readonly Entry password = new() { Visibility = false, ActivatesDefault = true };
         private readonly Label message = new();
 
-        public ApplicationLoginWindow() : base(ApplicationManager.Descriptor.ApplicationName, null, DialogFlags.Modal,
+        public ApplicationLoginWindow() : base(UIResources.lblApplicationPassword, null, DialogFlags.Modal,
             "_Cancel", ResponseType.Cancel, "_OK", ResponseType.Ok)
         {
-            ContentArea.PackStart(new Label(UIResources.lblApplicationPassword), false, false, 6);
             ContentArea.PackStart(password, false, false, 6);
             ContentArea.PackStart(message, false, false, 6);
             DefaultResponse = ResponseType.Ok;
