@@ -44,10 +44,12 @@ namespace Daldevel.RemoteDesktopManager.Services
         private static string[] Ask(string title, params string[] labels)
         {
             var dialog = new Dialog(title, MainWindow.Current, DialogFlags.Modal, "_Cancel", ResponseType.Cancel, "_OK", ResponseType.Ok);
-            var entries = labels.Select(label => new Entry { PlaceholderText = label, ActivatesDefault = true }).ToArray();
-            foreach (var entry in entries)
+            var entries = new Entry[labels.Length];
+            for (var i = 0; i < labels.Length; i++)
             {
-                dialog.ContentArea.PackStart(entry, false, false, 6);
+                entries[i] = new Entry { ActivatesDefault = true };
+                dialog.ContentArea.PackStart(new Label(labels[i]), false, false, 3);
+                dialog.ContentArea.PackStart(entries[i], false, false, 3);
             }
 
             dialog.DefaultResponse = ResponseType.Ok;
