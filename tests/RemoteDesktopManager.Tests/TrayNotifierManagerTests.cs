@@ -24,12 +24,18 @@ namespace RemoteDesktopManager.Tests
             ProgramTests.Run("dunstctl", "close-all");
         }
 
+        private static JsonElement InHistory(Func<JsonElement, bool> match)
+        {
+            var found = default(JsonElement);
+            Assert.True(SpinWait.SpinUntil(() => (found = JsonDocument.Parse(ProgramTests.Run("dunstctl", "history")).RootElement
+                .GetProperty("data")[0].EnumerateArray().FirstOrDefault(match)).ValueKind != JsonValueKind.Undefined, TimeSpan.FromSeconds(10)));
+            return found;
+        }
+
         private static JsonElement Closed(uint id)
         {
             TrayNotifierManager.CloseNotification(id);
-            Thread.Sleep(500);
-            return JsonDocument.Parse(ProgramTests.Run("dunstctl", "history")).RootElement.GetProperty("data")[0]
-                .EnumerateArray().First(notification => Field(notification, "id").GetUInt32() == id);
+            return InHistory(notification => Field(notification, "id").GetUInt32() == id);
         }
 
         private static JsonElement Field(JsonElement notification, string name)
@@ -66,6 +72,7 @@ namespace RemoteDesktopManager.Tests
             TrayNotifierManager.NotificationActionHandler handler = (id, key) => picked.TrySetResult((id, key));
             TrayNotifierManager.OnNotificationAction += handler;
             var shown = await TrayNotifierManager.ShowStatusToolTip(0, "Connect", "Host ready", "Duo", persistent: true, actions: [("default", "Open")]);
+            Assert.True(SpinWait.SpinUntil(() => ProgramTests.Run("dunstctl", "count displayed").Trim() != "0", TimeSpan.FromSeconds(10)));
             ProgramTests.Run("dunstctl", "action 0");
             Assert.Equal((shown, "default"), await picked.Task.WaitAsync(TimeSpan.FromSeconds(10)));
             TrayNotifierManager.OnNotificationAction -= handler;
@@ -75,11 +82,11 @@ namespace RemoteDesktopManager.Tests
         public void TrialNoticeLinksToTheBuySiteWithTheRemainingDays()
         {
             OptionManager.Options.TrialStartDate = DateTime.Today.AddDays(-10);
+            ProgramTests.Run("dunstctl", "history-clear");
             TrayNotifierManager.NotifyTrial();
-            Thread.Sleep(500);
+            Assert.True(SpinWait.SpinUntil(() => ProgramTests.Run("dunstctl", "count displayed").Trim() != "0", TimeSpan.FromSeconds(10)));
             ProgramTests.Run("dunstctl", "close-all");
-            Thread.Sleep(500);
-            var notice = JsonDocument.Parse(ProgramTests.Run("dunstctl", "history")).RootElement.GetProperty("data")[0][0];
+            var notice = InHistory(notification => Field(notification, "body").GetString().Contains("utm_campaign"));
             Assert.Equal("<a href=\"https://daldevel.com/buy?utm_campaign=trial\">Your trial expires in 20 days. Buy now</a>", Field(notice, "body").GetString());
 
             // A start date set ahead does not lengthen the trial.
