@@ -60,8 +60,15 @@ namespace RemoteDesktopManager.Tests
         public void SecondLaunchHandsItsHostsOnAndClosingSavesTheOptions(bool clearQuickConnectOnExit)
         {
             WriteOptions($"<ClearQuickConnectOnExit>{clearQuickConnectOnExit.ToString().ToLowerInvariant()}</ClearQuickConnectOnExit><QuickConnect><string>old</string></QuickConnect>");
+            Run("dunstctl", "history-clear");
             using var program = Start();
             Assert.True(WaitForWindow(MainTitle));
+            // The main window sends the trial notice once it is shown.
+            Assert.True(SpinWait.SpinUntil(() =>
+            {
+                Run("dunstctl", "close-all");
+                return Run("dunstctl", "history").Contains("utm_campaign=trial");
+            }, TimeSpan.FromSeconds(10)));
             Assert.Equal(MainTitle, new HttpClient().GetStringAsync("http://localhost:41999/").Result);
 
             using var second = Start("alpha", "beta");
